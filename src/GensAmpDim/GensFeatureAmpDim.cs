@@ -22,7 +22,7 @@ internal class AmpDimFeature2 : AmpDimScriptBase
         return new List<ushort> {(ushort)ResourceLookup.GetInt(15)};
     }
 
-    internal override void GetData(NetworkNode node)
+    internal override void ReadValues(NetworkNode node)
     {
         FeatureData[FeatureSet.AmpDim.Values].Clear();
         QueueAction(() => ReadNodeCore(node), FeatureSet.AmpDim.Values, ReadWriteStatus.Read, node);
@@ -34,7 +34,7 @@ internal class AmpDimFeature2 : AmpDimScriptBase
         QueueAction(() => ReadLevelBank(node), FeatureSet.AmpDim.Enabled, ReadWriteStatus.Read, node);
     }
 
-    internal override void SetVoltageRange(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkNode node)
+    internal override void WriteNetworkNode(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkNode node)
     {
         if (startVoltage < ResourceLookup.GetInt(16)
             || startVoltage > ResourceLookup.GetInt(17))

@@ -210,7 +210,7 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
 
         Action action =
             () =>
-            ampdimScript.GetSettings(ReadNode);
+            ampdimScript.ReadValues(ReadNode);
 
         ExecuteReadWriteFunction(action, FeatureSet.AmpDim.Values);
 

@@ -23,9 +23,9 @@ namespace FeatureAmpDim
             : base(model.FeatureId, model.ReadableName, model.FeatureVersion, model.FeatureIdExtension)
         {
             ValidateModelDelegate = new FeatureGenerics.Validator.ViewModelValidator.ValidateModel(AmpDimValidator.ValidateAmpDimModel);
+            InitializeParameterDictionary();
             base.Copy(model);
             MinvaluesDistance = model.MinvaluesDistance;
-            InitializeParameterDictionary();
             CorrectModelDelegate = new FeatureGenerics.Validator.ViewModelValidator.CorrectModel(AmpDimValidator.NormalizeAmpDimModel);
         }
 

@@ -61,7 +61,7 @@ internal class AmpDimFeature : AmpDimScriptBase
         writeData[4] = inputEnd[1];
 
         writeData[3] = (byte)duty;
-        writeData[13] = (byte)duty1;
+        writeData[5] = (byte)duty1;
 
         UnlockMemoryBank(FEATURE_MB, node);
         WriteMemoryBank(FEATURE_MB, VALUES_ADDRESS, writeData, node);
@@ -71,10 +71,10 @@ internal class AmpDimFeature : AmpDimScriptBase
 
     private void AmpDimValuesCb(CommLayerInterface.CommunicationMessage message)
     {
-        Int32 startVtg = (message.Data[1] << 8) + message.Data[0];
-        Int32 endVtg = (message.Data[4] << 8) + message.Data[2];
+        Int32 startVtg = (message.Data[0] << 8) + message.Data[1];
+        Int32 endVtg = (message.Data[2] << 8) + message.Data[4];
         Int32 start_duty = (int)Math.Round(message.Data[3] * 1.0 / 1);
-        Int32 stop_duty = (int)Math.Round(message.Data[13] * 1.0 / 1);
+        Int32 stop_duty = (int)Math.Round(message.Data[5] * 1.0 / 1);
         AddValueRow(startVtg, endVtg, start_duty, stop_duty);
     }
 }

@@ -1,0 +1,10 @@
+namespace CommLayerInterface
+{
+    /// <summary>
+    /// Represents a reply from a network node.
+    /// </summary>
+    public class CommunicationMessage
+    {
+        public byte[] Data { get; set; }
+    }
+}

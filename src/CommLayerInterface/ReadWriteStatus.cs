@@ -1,0 +1,8 @@
+namespace CommLayerInterface
+{
+    public enum ReadWriteStatus
+    {
+        Read,
+        Write
+    }
+}

@@ -1,0 +1,7 @@
+namespace Utility
+{
+    public static class Constants
+    {
+        public const string stAmpDimModel = "AmpDim model";
+    }
+}
