@@ -57,7 +57,7 @@ namespace FeatureGenerics.ViewModel
         /// </summary>
         public bool IsValid
         {
-            get { return IntParameters().All(p => p.Value >= p.Min && p.Value <= p.Max); }
+            get { return IntParameters().All(InRange); }
         }
 
         #endregion
@@ -76,7 +76,7 @@ namespace FeatureGenerics.ViewModel
             foreach (Parameter parameter in AllParameters())
             {
                 IntParameter value = parameter as IntParameter;
-                bool inRange = value == null || (value.Value >= value.Min && value.Value <= value.Max);
+                bool inRange = value == null || InRange(value);
                 parameter.Status = inRange ? ParameterStatus.OK : ParameterStatus.Error;
                 parameter.StatusMessage = inRange ? string.Empty
                     : string.Format(FeatureGenericStrings.ViewModel_ValueNotWithinRange, value.Value, value.Min, value.Max);
@@ -168,6 +168,11 @@ namespace FeatureGenerics.ViewModel
         private IEnumerable<IntParameter> IntParameters()
         {
             return AllParameters().OfType<IntParameter>();
+        }
+
+        private static bool InRange(IntParameter value)
+        {
+            return value.Value >= value.Min && value.Value <= value.Max;
         }
 
         #endregion
