@@ -25,18 +25,20 @@ namespace FeatureAmpDim
                         Script = new AmpDimFeature(commManager)
                     };
                 case "gens":
-                    return new AmpDimDataHandler(new AmpDimViewModel(FeatureSet.AmpDim.FeatureId, ReadableName) { HasEnabled = true })
-                    {
-                        Script = new AmpDimFeature2(commManager)
-                    };
+                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new AmpDimFeature2(commManager) };
                 case "genx":
-                    return new AmpDimDataHandler(new AmpDimViewModel(FeatureSet.AmpDim.FeatureId, ReadableName) { HasEnabled = true })
-                    {
-                        Script = new AlternateAmpDimFeature(commManager)
-                    };
+                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new AlternateAmpDimFeature(commManager) };
                 default:
                     throw new ArgumentException("Unknown driver family: " + family, nameof(family));
             }
+        }
+
+        /// <summary>
+        /// Creates the model of the AmpDim feature, which has an enable switch.
+        /// </summary>
+        private static AmpDimViewModel NewSwitchedModel()
+        {
+            return new AmpDimViewModel(FeatureSet.AmpDim.FeatureId, ReadableName) { HasEnabled = true };
         }
     }
 }
