@@ -20,14 +20,14 @@ namespace FeatureAmpDim
             switch (family)
             {
                 case "v91":
-                    return new AmpDimDataHandler2(new AmpDimViewModel(FeatureSet.AmpDimLed.FeatureId, ReadableName))
+                    return new AmpDimLedDataHandler(new AmpDimViewModel(FeatureSet.AmpDimLed.FeatureId, ReadableName))
                     {
                         Script = new AmpDimFeature(commManager)
                     };
                 case "gens":
-                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new AmpDimFeature2(commManager) };
+                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new GensAmpDimFeature(commManager) };
                 case "genx":
-                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new AlternateAmpDimFeature(commManager) };
+                    return new AmpDimDataHandler(NewSwitchedModel()) { Script = new GenXPhoenixAmpDimFeature(commManager) };
                 default:
                     throw new ArgumentException("Unknown driver family: " + family, nameof(family));
             }

@@ -4,9 +4,9 @@ using NetworkLayout;
 using CommLayerInterface;
 using Utility;
 
-internal class AlternateAmpDimFeature : AmpDimFeature2
+internal class GenXPhoenixAmpDimFeature : GensAmpDimFeature
 {
-    internal AlternateAmpDimFeature(ICommunicationManager commManager)
+    internal GenXPhoenixAmpDimFeature(ICommunicationManager commManager)
         : base(commManager)
     {
     }

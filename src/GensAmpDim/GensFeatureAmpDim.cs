@@ -7,9 +7,9 @@ using FeatureGenerics;
 using NetworkLayout;
 using Utility;
 
-internal class AmpDimFeature2 : AmpDimScriptBase
+internal class GensAmpDimFeature : AmpDimScriptBase
 {
-    internal AmpDimFeature2(ICommunicationManager commManager)
+    internal GensAmpDimFeature(ICommunicationManager commManager)
         : base(commManager)
     {
         DataTable enabled = new DataTable(FeatureSet.AmpDim.Enabled);

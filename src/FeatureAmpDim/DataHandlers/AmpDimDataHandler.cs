@@ -194,7 +194,7 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
     {
         if (Model.HasEnabled)
         {
-            AmpDimFeature2 ampdimScript = (AmpDimFeature2)Script;
+            GensAmpDimFeature ampdimScript = (GensAmpDimFeature)Script;
             Action action = () => ampdimScript.ReadEnabledState(ReadNode);
             ExecuteReadWriteFunction(action, FeatureSet.AmpDim.Enabled);
         }
@@ -206,7 +206,7 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
     /// </summary>
     public override void ReadConfiguration()
     {
-        AmpDimFeature2 ampdimScript = (AmpDimFeature2)Script;
+        GensAmpDimFeature ampdimScript = (GensAmpDimFeature)Script;
 
         Action action =
             () =>
@@ -226,7 +226,7 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
         if (Model.HasEnabled)
         {
             bool enabled = Model.FeatureEnabled;
-            AmpDimFeature2 ampdimScript = (AmpDimFeature2)Script;
+            GensAmpDimFeature ampdimScript = (GensAmpDimFeature)Script;
 
             Action action =
                 () =>
@@ -249,7 +249,7 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
        
         int stopvoltage = FeatureSettings.Values.StopVoltage.Value;
 
-        AmpDimFeature2 ampdimScript = (AmpDimFeature2)Script;
+        GensAmpDimFeature ampdimScript = (GensAmpDimFeature)Script;
 
         Action action =
             () =>

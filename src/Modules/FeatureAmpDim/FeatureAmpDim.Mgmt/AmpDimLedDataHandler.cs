@@ -10,9 +10,9 @@ using Utility;
 /// Represents the data handler of the AmpDim feature
 /// responisble for data exchange between model and feature components
 /// </summary>
-internal class AmpDimDataHandler2 : FeatureDataHandlerBase, IFileDataHandler
+internal class AmpDimLedDataHandler : FeatureDataHandlerBase, IFileDataHandler
 {
-    public AmpDimDataHandler2(AmpDimViewModel model) : base(model, FeatureSet.AmpDimLed)
+    public AmpDimLedDataHandler(AmpDimViewModel model) : base(model, FeatureSet.AmpDimLed)
     {
 
     }
