@@ -40,7 +40,7 @@ internal class GenXPhoenixAmpDimFeature : GensAmpDimFeature
         LockMemoryBank((ushort)ResourceLookup.GetInt(15), node);
     }
 
-    protected override void ReadLevelBank(NetworkNode node)
+    protected override void ReadEnabledCore(NetworkNode node)
     {
         ReadMemoryBank((ushort)ResourceLookup.GetInt(15), (byte)ResourceLookup.GetInt(26), (byte)ResourceLookup.GetInt(0), HandleEnabledReply, node);
     }

@@ -31,7 +31,7 @@ internal class GensAmpDimFeature : AmpDimScriptBase
     internal void ReadEnabledState(NetworkNode node)
     {
         FeatureData[FeatureSet.AmpDim.Enabled].Clear();
-        QueueAction(() => ReadLevelBank(node), FeatureSet.AmpDim.Enabled, ReadWriteStatus.Read, node);
+        QueueAction(() => ReadEnabledCore(node), FeatureSet.AmpDim.Enabled, ReadWriteStatus.Read, node);
     }
 
     internal override void WriteNetworkNode(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkNode node)
@@ -66,10 +66,10 @@ internal class GensAmpDimFeature : AmpDimScriptBase
 
     protected override void ReadNodeCore(NetworkNode node)
     {
-        ReadMemoryBank((ushort)ResourceLookup.GetInt(15), (byte)ResourceLookup.GetInt(2), (byte)ResourceLookup.GetInt(14), ReadGetAmpDim, node);
+        ReadMemoryBank((ushort)ResourceLookup.GetInt(15), (byte)ResourceLookup.GetInt(2), (byte)ResourceLookup.GetInt(14), HandleValuesReply, node);
     }
 
-    protected virtual void ReadLevelBank(NetworkNode node)
+    protected virtual void ReadEnabledCore(NetworkNode node)
     {
         ReadMemoryBank((ushort)ResourceLookup.GetInt(19), (byte)ResourceLookup.GetInt(20), (byte)ResourceLookup.GetInt(0), HandleEnabledReply, node);
     }
@@ -113,7 +113,7 @@ internal class GensAmpDimFeature : AmpDimScriptBase
         AddEnabledRow(enabled);
     }
 
-    private void ReadGetAmpDim(CommunicationMessage message)
+    private void HandleValuesReply(CommunicationMessage message)
     {
         int startVoltage = (message.Data[ResourceLookup.GetInt(1)] << ResourceLookup.GetInt(14)) + message.Data[ResourceLookup.GetInt(0)];
         int startLevel = ((message.Data[ResourceLookup.GetInt(2)] << ResourceLookup.GetInt(14)) + message.Data[ResourceLookup.GetInt(13)]) / ResourceLookup.GetInt(6);
