@@ -13,8 +13,8 @@ internal class GenXPhoenixAmpDimFeature : GensAmpDimFeature
 
     protected override void WriteNodeCore(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkNode node)
     {
-        int voltageAmpDim = (ResourceLookup.GetInt(6) * startlevel);
-        int stopVoltageAmpDim = (ResourceLookup.GetInt(6) * stopLevel);
+        int voltageAmpDim = ResourceLookup.GetInt(6) * startlevel;
+        int stopVoltageAmpDim = ResourceLookup.GetInt(6) * stopLevel;
 
         UnlockMemoryBank((ushort)ResourceLookup.GetInt(15), node);
 

@@ -76,7 +76,7 @@ internal class GensAmpDimFeature : AmpDimScriptBase
 
     protected override void WriteNodeCore(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkNode node)
     {
-        int voltageAmpDim = (ResourceLookup.GetInt(6) * startlevel);
+        int voltageAmpDim = ResourceLookup.GetInt(6) * startlevel;
         byte[] writedata = new byte[ResourceLookup.GetInt(14)];
         writedata[ResourceLookup.GetInt(4)] = (byte)(voltageAmpDim & ResourceLookup.GetInt(21));
         writedata[ResourceLookup.GetInt(3)] = (byte)((voltageAmpDim >> ResourceLookup.GetInt(14)) & ResourceLookup.GetInt(21));
@@ -84,7 +84,7 @@ internal class GensAmpDimFeature : AmpDimScriptBase
         writedata[ResourceLookup.GetInt(20)] = (byte)(startVoltage & ResourceLookup.GetInt(21));
         writedata[ResourceLookup.GetInt(12)] = (byte)((startVoltage >> ResourceLookup.GetInt(14)) & ResourceLookup.GetInt(21));
 
-        voltageAmpDim = (ResourceLookup.GetInt(6) * stopLevel);
+        voltageAmpDim = ResourceLookup.GetInt(6) * stopLevel;
         writedata[ResourceLookup.GetInt(13)] = (byte)(stopVoltage & ResourceLookup.GetInt(21));
         writedata[ResourceLookup.GetInt(2)] = (byte)((stopVoltage >> ResourceLookup.GetInt(14)) & ResourceLookup.GetInt(21));
 

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using Utility;
 
 internal class AmpDimFeature : AmpDimScriptBase
@@ -44,9 +40,6 @@ internal class AmpDimFeature : AmpDimScriptBase
 
     protected override void WriteNodeCore(int startVoltage, int stopVoltage, int startlevel, int stopLevel, NetworkLayout.NetworkNode node)
     {
-        Int32 duty = (int)Math.Round(startlevel * 1.0 / 1);
-        Int32 duty1 = (int)Math.Round(stopLevel * 1.0 / 1);
-
         var writeData = new Byte[12];
         byte[] inputStart = BitConverter.GetBytes(Convert.ToUInt16(startVoltage));
 
@@ -60,8 +53,8 @@ internal class AmpDimFeature : AmpDimScriptBase
         writeData[2] = inputEnd[0];
         writeData[4] = inputEnd[1];
 
-        writeData[3] = (byte)duty;
-        writeData[5] = (byte)duty1;
+        writeData[3] = (byte)startlevel;
+        writeData[5] = (byte)stopLevel;
 
         UnlockMemoryBank(FEATURE_MB, node);
         WriteMemoryBank(FEATURE_MB, VALUES_ADDRESS, writeData, node);
@@ -73,8 +66,6 @@ internal class AmpDimFeature : AmpDimScriptBase
     {
         Int32 startVtg = (message.Data[0] << 8) + message.Data[1];
         Int32 endVtg = (message.Data[2] << 8) + message.Data[4];
-        Int32 start_duty = (int)Math.Round(message.Data[3] * 1.0 / 1);
-        Int32 stop_duty = (int)Math.Round(message.Data[5] * 1.0 / 1);
-        AddValueRow(startVtg, endVtg, start_duty, stop_duty);
+        AddValueRow(startVtg, endVtg, message.Data[3], message.Data[5]);
     }
 }
