@@ -105,23 +105,19 @@ internal static class AmpDimValidator
             }
             if (model.Values.StopLevel.Value > model.Values.StartLevel.Value)
             {
+                int diff = model.Values.StopLevel.Value - model.Values.StartLevel.Value;
+
+                if (model.Values.StopLevel.Value - diff < model.Values.StopLevel.Min)
                 {
-
-                    int diff = (model.Values.StopLevel.Value - model.Values.StartLevel.Value);
-
-                    if (model.Values.StopLevel.Value - diff < model.Values.StopLevel.Min)
-                    {
-                        model.Values.StartLevel.Value = model.Values.StartLevel.Value + diff;
-                    }
-                    else
-                    {
-                        model.Values.StopLevel.Value = model.Values.StopLevel.Value - diff;    
-                    }
-                    model.Values.StopLevel.Status = ParameterStatus.OK;
-
-                    model.Values.StartLevel.Status = ParameterStatus.OK;
-
+                    model.Values.StartLevel.Value = model.Values.StartLevel.Value + diff;
                 }
+                else
+                {
+                    model.Values.StopLevel.Value = model.Values.StopLevel.Value - diff;    
+                }
+                model.Values.StopLevel.Status = ParameterStatus.OK;
+
+                model.Values.StartLevel.Status = ParameterStatus.OK;
             }
             // All parameters are valid
             model.Values.Status = ParameterStatus.OK;
