@@ -73,39 +73,39 @@ class AmpDimDataHandler : FeatureDataHandlerBase, IFileDataHandler
         {
             if (Model.HasEnabled)
             {
-                DataTable FeatEnabled = new DataTable(FeatureSet.AmpDim.Enabled);
+                DataTable enabledTable = new DataTable(FeatureSet.AmpDim.Enabled);
 
-                FeatEnabled.Columns.Add(FeatureSet.AmpDim.Enabled, typeof(bool));
-                FeatEnabled.Rows.Add(Model.FeatureEnabled);
+                enabledTable.Columns.Add(FeatureSet.AmpDim.Enabled, typeof(bool));
+                enabledTable.Rows.Add(Model.FeatureEnabled);
 
-                FeatureItemData featen;
-                featen = new FeatureItemData()
+                FeatureItemData enabledItemData;
+                enabledItemData = new FeatureItemData()
                 {
                     ItemName = FeatureSet.AmpDim.Enabled,
-                    FeatureData = FeatEnabled
+                    FeatureData = enabledTable
                 };
-                data.ItemData.Add(featen.ItemName, featen);
+                data.ItemData.Add(enabledItemData.ItemName, enabledItemData);
 
             }
 
-            DataTable DataValues = new DataTable(FeatureSet.AmpDim.Values);
+            DataTable valuesTable = new DataTable(FeatureSet.AmpDim.Values);
 
-            DataValues.Columns.Add(FeatureSet.AmpDim.StopLevel, typeof(int));
-            DataValues.Columns.Add(FeatureSet.AmpDim.StopVoltage, typeof(int));
-            DataValues.Columns.Add(FeatureSet.AmpDim.StartLevel, typeof(int));
-            DataValues.Columns.Add(FeatureSet.AmpDim.StartVoltage, typeof(int));
+            valuesTable.Columns.Add(FeatureSet.AmpDim.StopLevel, typeof(int));
+            valuesTable.Columns.Add(FeatureSet.AmpDim.StopVoltage, typeof(int));
+            valuesTable.Columns.Add(FeatureSet.AmpDim.StartLevel, typeof(int));
+            valuesTable.Columns.Add(FeatureSet.AmpDim.StartVoltage, typeof(int));
 
-            DataValues.Rows.Add(FeatureSettings.Values.StopLevel.Value, FeatureSettings.Values.StopVoltage.Value, FeatureSettings.Values.StartLevel.Value, FeatureSettings.Values.StartVoltage.Value);
+            valuesTable.Rows.Add(FeatureSettings.Values.StopLevel.Value, FeatureSettings.Values.StopVoltage.Value, FeatureSettings.Values.StartLevel.Value, FeatureSettings.Values.StartVoltage.Value);
 
-            FeatureItemData datavalues;
+            FeatureItemData valuesItemData;
 
-            datavalues = new FeatureItemData()
+            valuesItemData = new FeatureItemData()
             {
                 ItemName = FeatureSet.AmpDim.Values,
-                FeatureData = DataValues
+                FeatureData = valuesTable
             };
 
-            data.ItemData.Add(datavalues.ItemName, datavalues);
+            data.ItemData.Add(valuesItemData.ItemName, valuesItemData);
         }
 
         return data;
